@@ -1,0 +1,20 @@
+namespace WMDownloadService
+{
+  /// <summary>
+  /// Values of DownloadReqInfo.Type that GetDownloadInfo dispatches on.
+  /// </summary>
+  public enum DownloadType
+  {
+    All,
+    AMC,
+    Fund,
+    FundDeta,
+    FundRetu,
+    SIPRetu,
+    BSEFund,
+    BSESIP,
+    FundAsseAllo,
+    FundISIN,
+    BSESTP
+  }
+}
