@@ -14,3 +14,87 @@ CREATE TABLE IF NOT EXISTS SensexData (StocDateTime DATETIME PRIMARY KEY, BSESen
 CREATE OR REPLACE PROCEDURE spGetSensexData()
   SELECT StocDateTime, BSESens, SensChan, NSENift, NiftChan, Gold, GoldChan, Silver, SilvChan
   FROM SensexData ORDER BY StocDateTime DESC LIMIT 1;
+
+-- Fund tables: the 30 of SetTableNames, then the four that only the paged downloads reach.
+CREATE TABLE IF NOT EXISTS UMAMCMast (AMCCode INT PRIMARY KEY, AMCName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMFundMast (FundCode INT PRIMARY KEY, AMCCode INT, FundName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMFundDeta (FundCode INT PRIMARY KEY, LaunDate DATE, FundMana VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMFundRetu (FundCode INT PRIMARY KEY, RetuDate DATE, Retu1Year DECIMAL(10,4));
+CREATE TABLE IF NOT EXISTS UMBencMast (BencCode INT PRIMARY KEY, BencName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMBencRetu (BencCode INT PRIMARY KEY, RetuDate DATE, Retu1Year DECIMAL(10,4));
+CREATE TABLE IF NOT EXISTS UMBonUMast (BonuCode INT PRIMARY KEY, FundCode INT, BonuDate DATE, BonuRati VARCHAR(20));
+CREATE TABLE IF NOT EXISTS UMCompMast (CompCode INT PRIMARY KEY, CompName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMDiviMast (DiviCode INT PRIMARY KEY, FundCode INT, DiviDate DATE, DiviAmou DECIMAL(18,4));
+CREATE TABLE IF NOT EXISTS UMDuplFund (FundCode INT PRIMARY KEY, DuplFundCode INT);
+CREATE TABLE IF NOT EXISTS UMFundAsseAllo (AlloCode INT PRIMARY KEY, FundCode INT, AsseClas VARCHAR(50), AlloPerc DECIMAL(10,4));
+CREATE TABLE IF NOT EXISTS UMFundCateMast (CateCode INT PRIMARY KEY, CateName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMFundClasMast (ClasCode INT PRIMARY KEY, ClasName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMFundSubCateMast (SubCateCode INT PRIMARY KEY, CateCode INT, SubCateName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMHoliMast (HoliCode INT PRIMARY KEY, HoliDate DATE, HoliName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMInduMast (InduCode INT PRIMARY KEY, InduName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMInduSectMast (SectCode INT PRIMARY KEY, InduCode INT, SectName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMInveTypeMast (InveTypeCode INT PRIMARY KEY, InveTypeName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMNAV (FundCode INT, NAVDate DATE, NAV DECIMAL(18,4), PRIMARY KEY (FundCode, NAVDate));
+CREATE TABLE IF NOT EXISTS UMRegiMast (RegiCode INT PRIMARY KEY, RegiName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMNJFundMast (NJFundCode INT PRIMARY KEY, NJFundName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMNJFundMapMast (NJFundCode INT PRIMARY KEY, FundCode INT);
+CREATE TABLE IF NOT EXISTS UMSIPRetu (FundCode INT PRIMARY KEY, RetuDate DATE, SIPRetu1Year DECIMAL(10,4));
+CREATE TABLE IF NOT EXISTS UMEventList (EvenCode INT PRIMARY KEY, EvenName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMEvents (EvenID INT PRIMARY KEY, EvenCode INT, FundCode INT, EvenDate DATE);
+CREATE TABLE IF NOT EXISTS UMFundVariantRTA (FundCode INT PRIMARY KEY, RTACode VARCHAR(20));
+CREATE TABLE IF NOT EXISTS UMFundGrouMast (GrouCode INT PRIMARY KEY, GrouName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UMComposition (CompID INT PRIMARY KEY, FundCode INT, CompCode INT, HoldPerc DECIMAL(10,4));
+CREATE TABLE IF NOT EXISTS UMFundLoad (LoadCode INT PRIMARY KEY, FundCode INT, LoadPerc DECIMAL(10,4));
+CREATE TABLE IF NOT EXISTS UMFundLoadText (LoadCode INT PRIMARY KEY, LoadText VARCHAR(500));
+CREATE TABLE IF NOT EXISTS BSEFundMast (BSECode INT PRIMARY KEY, FundCode INT, BSESchemeName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS BSESIPFundMast (BSESIPCode INT PRIMARY KEY, FundCode INT, SIPFreq VARCHAR(20), SIPMinAmou DECIMAL(18,2));
+CREATE TABLE IF NOT EXISTS BSESTPFundMast (BSESTPCode INT PRIMARY KEY, FundCode INT, STPFreq VARCHAR(20), STPMinAmou DECIMAL(18,2));
+CREATE TABLE IF NOT EXISTS UMFundISINMast (FundCode INT PRIMARY KEY, ISIN VARCHAR(12));
+
+DELIMITER //
+CREATE OR REPLACE PROCEDURE spMFData(fromDate DATETIME, toDate DATETIME)
+BEGIN
+  SELECT * FROM UMAMCMast; SELECT * FROM UMFundMast; SELECT * FROM UMFundDeta; SELECT * FROM UMFundRetu;
+  SELECT * FROM UMBencMast; SELECT * FROM UMBencRetu; SELECT * FROM UMBonUMast; SELECT * FROM UMCompMast;
+  SELECT * FROM UMDiviMast; SELECT * FROM UMDuplFund; SELECT * FROM UMFundAsseAllo; SELECT * FROM UMFundCateMast;
+  SELECT * FROM UMFundClasMast; SELECT * FROM UMFundSubCateMast; SELECT * FROM UMHoliMast; SELECT * FROM UMInduMast;
+  SELECT * FROM UMInduSectMast; SELECT * FROM UMInveTypeMast;
+  SELECT * FROM UMNAV WHERE NAVDate BETWEEN fromDate AND toDate;
+  SELECT * FROM UMRegiMast; SELECT * FROM UMNJFundMast; SELECT * FROM UMNJFundMapMast; SELECT * FROM UMSIPRetu;
+  SELECT * FROM UMEventList; SELECT * FROM UMEvents; SELECT * FROM UMFundVariantRTA; SELECT * FROM UMFundGrouMast;
+  SELECT * FROM UMComposition; SELECT * FROM UMFundLoad; SELECT * FROM UMFundLoadText;
+END //
+DELIMITER ;
+
+-- The paging that every *DataPaging procedure shares: the rows of TableName whose KeyName is above
+-- ID (all of them when ID is NULL), numbered from 1 in key order, those from RowFrom to RowTo, each
+-- with RowNumber and TotalRows, the count of all the numbered rows. The names come from the
+-- procedures below; the values go in as parameters.
+DELIMITER //
+CREATE OR REPLACE PROCEDURE spPageRows(TableName VARCHAR(128), KeyName VARCHAR(64), RowFrom INT, RowTo INT, ID INT)
+BEGIN
+  SET @pageSql = CONCAT('SELECT * FROM (SELECT t.*, ROW_NUMBER() OVER (ORDER BY t.', KeyName,
+    ') AS RowNumber, COUNT(*) OVER () AS TotalRows FROM ', TableName, ' t WHERE ? IS NULL OR t.', KeyName,
+    ' > ?) p WHERE RowNumber BETWEEN ? AND ? ORDER BY RowNumber');
+  PREPARE pageStmt FROM @pageSql;
+  EXECUTE pageStmt USING ID, ID, RowFrom, RowTo;
+  DEALLOCATE PREPARE pageStmt;
+END //
+DELIMITER ;
+
+CREATE OR REPLACE PROCEDURE spMFAMCMastDataPaging(RowFrom INT, RowTo INT) CALL spPageRows('UMAMCMast', 'AMCCode', RowFrom, RowTo, NULL);
+CREATE OR REPLACE PROCEDURE spMFFundMastDataPaging(RowFrom INT, RowTo INT) CALL spPageRows('UMFundMast', 'FundCode', RowFrom, RowTo, NULL);
+CREATE OR REPLACE PROCEDURE spMFFundDetaDataPaging(RowFrom INT, RowTo INT) CALL spPageRows('UMFundDeta', 'FundCode', RowFrom, RowTo, NULL);
+CREATE OR REPLACE PROCEDURE spMFFundRetuDataPaging(RowFrom INT, RowTo INT) CALL spPageRows('UMFundRetu', 'FundCode', RowFrom, RowTo, NULL);
+CREATE OR REPLACE PROCEDURE spMFSIPRetuDataPaging(RowFrom INT, RowTo INT) CALL spPageRows('UMSIPRetu', 'FundCode', RowFrom, RowTo, NULL);
+CREATE OR REPLACE PROCEDURE spMFBSEFundMastDataPaging(RowFrom INT, RowTo INT) CALL spPageRows('BSEFundMast', 'BSECode', RowFrom, RowTo, NULL);
+CREATE OR REPLACE PROCEDURE spMFFundAsseAlloDataPaging(RowFrom INT, RowTo INT) CALL spPageRows('UMFundAsseAllo', 'AlloCode', RowFrom, RowTo, NULL);
+CREATE OR REPLACE PROCEDURE spMFBSESIPFundMastDataPaging(RowFrom INT, RowTo INT) CALL spPageRows('BSESIPFundMast', 'BSESIPCode', RowFrom, RowTo, NULL);
+CREATE OR REPLACE PROCEDURE spMFBSESTPFundMastDataPaging(RowFrom INT, RowTo INT) CALL spPageRows('BSESTPFundMast', 'BSESTPCode', RowFrom, RowTo, NULL);
+CREATE OR REPLACE PROCEDURE spMFFundISINPaging(RowFrom INT, RowTo INT) CALL spPageRows('UMFundISINMast', 'FundCode', RowFrom, RowTo, NULL);
+
+CREATE OR REPLACE PROCEDURE spMFFundNavDataPaging(RowFrom INT, RowTo INT, `From` DATETIME, `To` DATETIME)
+  SELECT * FROM (SELECT FundCode, NAVDate, NAV, CONCAT_WS('|', FundCode, NAVDate, NAV) AS NavDetails,
+      ROW_NUMBER() OVER (ORDER BY FundCode, NAVDate) AS RowNumber, COUNT(*) OVER () AS TotalRows
+    FROM UMNAV WHERE NAVDate BETWEEN `From` AND `To`) p
+  WHERE RowNumber BETWEEN RowFrom AND RowTo ORDER BY RowNumber;

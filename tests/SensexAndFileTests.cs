@@ -13,9 +13,9 @@ namespace WMDownloadService.Tests
         [Fact]
         public void GetSensexInfoReturnsTheNewestRow()
         {
-            TestDb.Execute("DELETE FROM SensexData");
-            TestDb.Execute("INSERT INTO SensexData VALUES (@p0, 80000, 100, 24000, 20, 75000, -50, 90000, 300)", new DateTime(2026, 1, 5, 15, 30, 0));
-            TestDb.Execute("INSERT INTO SensexData VALUES (@p0, 81234.5, -12.25, 24567.8, -3.5, 76000, 150, 91000, -200)", new DateTime(2026, 1, 6, 15, 30, 0));
+            TestData.Execute("DELETE FROM SensexData");
+            TestData.Execute("INSERT INTO SensexData VALUES (@p0, 80000, 100, 24000, 20, 75000, -50, 90000, 300)", new DateTime(2026, 1, 5, 15, 30, 0));
+            TestData.Execute("INSERT INTO SensexData VALUES (@p0, 81234.5, -12.25, 24567.8, -3.5, 76000, 150, 91000, -200)", new DateTime(2026, 1, 6, 15, 30, 0));
 
             SensexOutputInfo result = service.GetSensexInfo(new SensexInputInfo());
 
@@ -28,7 +28,7 @@ namespace WMDownloadService.Tests
         [Fact]
         public void GetSensexInfoFailsOnAnEmptyTable()
         {
-            TestDb.Execute("DELETE FROM SensexData");
+            TestData.Execute("DELETE FROM SensexData");
 
             SensexOutputInfo result = service.GetSensexInfo(new SensexInputInfo());
 
