@@ -98,3 +98,87 @@ CREATE OR REPLACE PROCEDURE spMFFundNavDataPaging(RowFrom INT, RowTo INT, `From`
       ROW_NUMBER() OVER (ORDER BY FundCode, NAVDate) AS RowNumber, COUNT(*) OVER () AS TotalRows
     FROM UMNAV WHERE NAVDate BETWEEN `From` AND `To`) p
   WHERE RowNumber BETWEEN RowFrom AND RowTo ORDER BY RowNumber;
+
+USE MIWebServices;
+
+-- MI tables, in the order of SetTableNamesMI.
+CREATE TABLE IF NOT EXISTS UXInsuMast (ID INT PRIMARY KEY, InsuName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UXProdMast (ID INT PRIMARY KEY, InsuID INT, ProdName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UXRideMast (ID INT PRIMARY KEY, InsuID INT, RideName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UXFundMast (ID INT PRIMARY KEY, InsuID INT, FundName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UXFundRetu (ID INT PRIMARY KEY, FundID INT, RetuDate DATE, Retu1Year DECIMAL(10,4));
+CREATE TABLE IF NOT EXISTS UXFundBencMast (ID INT PRIMARY KEY, BencName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UXFundBencMapp (ID INT PRIMARY KEY, FundID INT, BencID INT);
+CREATE TABLE IF NOT EXISTS UXFundBencRetu (ID INT PRIMARY KEY, BencID INT, RetuDate DATE, Retu1Year DECIMAL(10,4));
+CREATE TABLE IF NOT EXISTS UXFundBencNAVHist (ID INT PRIMARY KEY, BencID INT, NAVDate DATE, NAV DECIMAL(18,4));
+CREATE TABLE IF NOT EXISTS UXProdFundMapp (ID INT PRIMARY KEY, ProdID INT, FundID INT);
+CREATE TABLE IF NOT EXISTS UXFundManaChar (ID INT PRIMARY KEY, FundID INT, ChargPerc DECIMAL(10,4));
+CREATE TABLE IF NOT EXISTS UXNAVHist (ID INT PRIMARY KEY, FundID INT, NAVDate DATE, NAV DECIMAL(18,4));
+CREATE TABLE IF NOT EXISTS UXProdCashFlowMast (ID INT PRIMARY KEY, ProdID INT, PoliYear INT, CashFlow DECIMAL(18,2));
+CREATE TABLE IF NOT EXISTS UXProdFeat (ID INT PRIMARY KEY, ProdID INT, Feature VARCHAR(500));
+CREATE TABLE IF NOT EXISTS UXProdFeatHealth (ID INT PRIMARY KEY, ProdID INT, Feature VARCHAR(500));
+CREATE TABLE IF NOT EXISTS UXProdFeatULIP (ID INT PRIMARY KEY, ProdID INT, Feature VARCHAR(500));
+CREATE TABLE IF NOT EXISTS UXULIPCalcRules (ID INT PRIMARY KEY, ProdID INT, RuleText VARCHAR(500));
+CREATE TABLE IF NOT EXISTS UXProdRideMapp (ID INT PRIMARY KEY, ProdID INT, RideID INT);
+CREATE TABLE IF NOT EXISTS UXProdGrouNameMapp (ID INT PRIMARY KEY, ProdID INT, GrouName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UXProdMapp (ID INT PRIMARY KEY, ProdID INT, MappProdID INT);
+CREATE TABLE IF NOT EXISTS UXProdPremLimi (ID INT PRIMARY KEY, ProdID INT, MinPrem DECIMAL(18,2), MaxPrem DECIMAL(18,2));
+CREATE TABLE IF NOT EXISTS UXProdBrocMast (ID INT PRIMARY KEY, ProdID INT, BrocName VARCHAR(200));
+CREATE TABLE IF NOT EXISTS UXProdAddiInfo (ID INT PRIMARY KEY, ProdID INT, AddiInfo VARCHAR(500));
+CREATE TABLE IF NOT EXISTS UXULIPProd (ID INT PRIMARY KEY, ProdID INT, ULIPName VARCHAR(100));
+CREATE TABLE IF NOT EXISTS UXMortChar (ID INT PRIMARY KEY, ProdID INT, Age INT, ChargRate DECIMAL(10,4));
+CREATE TABLE IF NOT EXISTS UXPoliAdmiChar (ID INT PRIMARY KEY, ProdID INT, PoliYear INT, Charg DECIMAL(18,2));
+CREATE TABLE IF NOT EXISTS UXULIPMiscCharges (ID INT PRIMARY KEY, ProdID INT, ChargName VARCHAR(100), Charg DECIMAL(18,2));
+CREATE TABLE IF NOT EXISTS UXPremAllocChar (ID INT PRIMARY KEY, ProdID INT, PoliYear INT, ChargPerc DECIMAL(10,4));
+
+DELIMITER //
+CREATE OR REPLACE PROCEDURE spMIData(fromDate DATETIME, toDate DATETIME)
+BEGIN
+  SELECT * FROM UXInsuMast; SELECT * FROM UXProdMast; SELECT * FROM UXRideMast; SELECT * FROM UXFundMast;
+  SELECT * FROM UXFundRetu; SELECT * FROM UXFundBencMast; SELECT * FROM UXFundBencMapp; SELECT * FROM UXFundBencRetu;
+  SELECT * FROM UXFundBencNAVHist WHERE NAVDate BETWEEN fromDate AND toDate;
+  SELECT * FROM UXProdFundMapp; SELECT * FROM UXFundManaChar;
+  SELECT * FROM UXNAVHist WHERE NAVDate BETWEEN fromDate AND toDate;
+  SELECT * FROM UXProdCashFlowMast; SELECT * FROM UXProdFeat; SELECT * FROM UXProdFeatHealth; SELECT * FROM UXProdFeatULIP;
+  SELECT * FROM UXULIPCalcRules; SELECT * FROM UXProdRideMapp; SELECT * FROM UXProdGrouNameMapp; SELECT * FROM UXProdMapp;
+  SELECT * FROM UXProdPremLimi; SELECT * FROM UXProdBrocMast; SELECT * FROM UXProdAddiInfo; SELECT * FROM UXULIPProd;
+  SELECT * FROM UXMortChar; SELECT * FROM UXPoliAdmiChar; SELECT * FROM UXULIPMiscCharges; SELECT * FROM UXPremAllocChar;
+END //
+DELIMITER ;
+
+CREATE OR REPLACE PROCEDURE spMIInsuMastDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXInsuMast', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIProdMastDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXProdMast', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIRideMastDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXRideMast', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIFundMastDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXFundMast', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIFundRetuDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXFundRetu', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIFundBencDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXFundBencMast', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIFundBencMappDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXFundBencMapp', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIFundBencRetuDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXFundBencRetu', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIFundBencNAVHistDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXFundBencNAVHist', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIProdFundMappDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXProdFundMapp', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIFundManaCharDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXFundManaChar', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIProdCashFlowMastPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXProdCashFlowMast', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIProdFeatDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXProdFeat', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIProdFeatHealthDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXProdFeatHealth', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIProdFeatULIPDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXProdFeatULIP', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIULIPCalcRulesDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXULIPCalcRules', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIProdRideMappDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXProdRideMapp', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIProdGrouNameMappDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXProdGrouNameMapp', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIProdMappDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXProdMapp', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIProdPremLimiDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXProdPremLimi', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIProdBrocMastDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXProdBrocMast', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIProdAddiInfoDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXProdAddiInfo', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIULIPProdDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXULIPProd', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIMortCharDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXMortChar', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIPoliAdmiCharDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXPoliAdmiChar', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIULIPMiscChargesDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXULIPMiscCharges', 'ID', RowFrom, RowTo, ID);
+CREATE OR REPLACE PROCEDURE spMIPremAllocCharDataPaging(RowFrom INT, RowTo INT, ID INT) CALL WMDownload.spPageRows('MIWebServices.UXPremAllocChar', 'ID', RowFrom, RowTo, ID);
+
+-- Serves GetMINav and the MINAVHist sync; the sync passes no dates, so From and To are NULL and no
+-- date limit applies. h.ID is the column, ID the parameter (MaxID).
+CREATE OR REPLACE PROCEDURE spMINAVHistDataPaging(RowFrom INT, RowTo INT, `From` DATETIME, `To` DATETIME, ID INT)
+  SELECT * FROM (SELECT h.*, CONCAT_WS('|', h.ID, h.FundID, h.NAVDate, h.NAV) AS NavDetails,
+      ROW_NUMBER() OVER (ORDER BY h.ID) AS RowNumber, COUNT(*) OVER () AS TotalRows
+    FROM UXNAVHist h
+    WHERE h.ID > ID AND (`From` IS NULL OR h.NAVDate >= `From`) AND (`To` IS NULL OR h.NAVDate <= `To`)) p
+  WHERE RowNumber BETWEEN RowFrom AND RowTo ORDER BY RowNumber;
