@@ -887,16 +887,16 @@ namespace WMDownloadService
                 // A missing folder is not an error; nothing is deleted and true is returned.
                 if (di.Exists)
                 {
-                    DateTime dtime = DateTime.Today;
-                    foreach (FileInfo files in di.GetFiles())
+                    DateTime today = DateTime.Today;
+                    foreach (FileInfo file in di.GetFiles())
                     {
                         // CreationTime.Date < Today: a file created at 23:59 yesterday is deleted
                         // on a run at 00:01 today.
-                        if (files.CreationTime.Date < dtime.Date)
+                        if (file.CreationTime.Date < today.Date)
                         {
                             // An exception on one file, for example one still open, ends the loop.
                             // Later files are left for the next run.
-                            files.Delete();
+                            file.Delete();
                         }
                     }
                 }
